@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public static class GameObjectExtension
+{
+    /// <summary>
+    /// The object's component of type T, added when it has none.
+    /// </summary>
+    public static T AddOrGetComponent<T>(this GameObject go) where T : Component
+    {
+        T component = go.GetComponent<T>();
+        if (component == null)
+        {
+            component = go.AddComponent<T>();
+        }
+        return component;
+    }
+}

@@ -1,0 +1,5 @@
+public enum PlayAudioType
+{
+    Music,
+    Efx
+}
