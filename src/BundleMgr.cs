@@ -204,9 +204,10 @@ using System.Diagnostics;
             {
                 bundle = m_bundles[name];
             }
+            // The last handler registered for the name, called after loadAB ends, whether or not
+            // the data callback added the bundle to m_bundles.
+            handler = m_prebundles[name];
             m_prebundles.Remove(name);
-            // Called after loadAB ends, whether or not the data callback added the bundle to
-            // m_bundles.
             handler();
         }
 
@@ -450,11 +451,11 @@ using System.Diagnostics;
         public void UnLoadAllBundle()
         {
             // Keys are collected and removed after the loop because removing while enumerating a
-            // Dictionary throws. Null entries stay.
+            // Dictionary throws. Null entries and bundles marked by AddDotUnloadBundle stay.
             List<string> removes = new List<string>();
             foreach (var item in m_bundles)
             {
-                if (item.Value != null)
+                if (item.Value != null && !unloadBundles.Contains(item.Key))
                 {
                     removes.Add(item.Key);
                     UnityEngine.Debug.Log("unload ab name:" + item.Key);

@@ -15,6 +15,8 @@ public class BundleTests
         Run.Zip(ResData(Application.streamingAssetsPath, "audio"), ("Assets/Audio/Click.wav", Run.Wav(0.5)));
         List<int> counts = new List<int>();
         int finished = 0;
+        // Already loading: LoadBundles' handler replaces this one and still counts "ui/main".
+        BundleMgr.Instance.LoadBundle("ui/main", () => { });
         LuaMgr.Instance.StartCoroutine(BundleMgr.Instance.LoadBundles(new[] { "ui/main", "audio" }, counts.Add, () => finished++));
         Run.Until(() => finished > 0);
         Engine.RunFrame();
@@ -34,6 +36,8 @@ public class BundleTests
         bundles.UnloadBundle("ui/main");
         Assert.Null(bundles.LoadTexture2D("UI/Icon.png"));
         Assert.Null(bundles.LoadPrefab("Assets/UI/Panel.prefab"));
+        bundles.AddDotUnloadBundle("audio");
+        bundles.UnLoadAllBundle();
         Assert.NotNull(bundles.LoadAudioClip("Assets/Audio/Click.wav"));
     }
 
