@@ -76,17 +76,17 @@ public class ReloadingScene : MonoBehaviour
             StartCoroutine(FileUtils.Instance.onloadImage(file.AbsoluteUri, (path, texture) =>
             {
                 if (texture)
-                    imgAppbg.texture = (Texture)texture;
+                    imgAppbg.texture = texture;
                 else
-                    imgAppbg.texture = (Texture)Resources.Load<Texture2D>("imgAppbg");
+                    imgAppbg.texture = Resources.Load<Texture2D>("imgAppbg");
             }, () =>
             {
-                imgAppbg.texture = (Texture)Resources.Load<Texture2D>("imgAppbg");
+                imgAppbg.texture = Resources.Load<Texture2D>("imgAppbg");
             }));
         }
         else
         {
-            imgAppbg.texture = (Texture)Resources.Load<Texture2D>("imgAppbg");
+            imgAppbg.texture = Resources.Load<Texture2D>("imgAppbg");
         }
         _l.time("appstart", "loadImgBg end");
     }
