@@ -40,7 +40,7 @@ public class StartScene : MonoBehaviour
         loadImgBg();
         this.usedBar = true;
         this.StartCoroutine(runapp());
-        last = DateTime.Now.TimeOfDay.Ticks / 10000;
+        last = DateTime.Now.TimeOfDay.Ticks / TimeSpan.TicksPerMillisecond;
         _l.l("=======setDefaultCallUnityObjectName:{0}========", this.gameObject.name);
         PlatformUtil.Instance.callFun("setDefaultCallUnityObjectName", this.gameObject.name);
     }
@@ -70,7 +70,7 @@ public class StartScene : MonoBehaviour
             GUILayout.BeginHorizontal();
 
             // This is milliseconds since midnight, the same unit as last.
-            long now = DateTime.Now.TimeOfDay.Ticks / 10000;
+            long now = DateTime.Now.TimeOfDay.Ticks / TimeSpan.TicksPerMillisecond;
             // The text refreshes at most every 100 ms, but on every frame while FPS is below 20.
             if (now - last >= 100)
             {
@@ -221,9 +221,8 @@ public class StartScene : MonoBehaviour
             {
                 LogSender.Instance.Reconnect();
                 NotifyCenter.Instance.Online();
-                // Ticks are 100 ns, so dividing by 10000 gives milliseconds. A 30 s stay in the
-                // background is 300,000,000 ticks, giving 30000.
-                long cost = (DateTime.Now.Ticks - backendTime) / 10000;
+                // Milliseconds in the background, so a 30 s stay gives 30000.
+                long cost = (DateTime.Now.Ticks - backendTime) / TimeSpan.TicksPerMillisecond;
                 table.Set("hideTime", cost);
             }
             else
