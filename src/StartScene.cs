@@ -100,14 +100,10 @@ public class StartScene : MonoBehaviour
         {//未拷贝lua脚本
             CollectMgr.Instance.Collect("system", "startup", 0, PlatformUtil.Instance.getDeviceId());
 
-            yield return GameMgr.Instance.releaseScript(new Action<string>((msg) => setMsg(msg)),
-                new Action<double>((progress) => setBar(progress)),
-              new Action<int>((status) => unzipScript(status)));
+            yield return GameMgr.Instance.releaseScript(setMsg, setBar, unzipScript);
         }
         else if (LuaMgr.IS_LUA_DISPOSE) {
-            yield return GameMgr.Instance.releaseScript(new Action<string>((msg) => setMsg(msg)),
-                new Action<double>((progress) => setBar(progress)),
-              new Action<int>((status) => unzipScript(status)));
+            yield return GameMgr.Instance.releaseScript(setMsg, setBar, unzipScript);
         }
         else
         {
@@ -161,9 +157,7 @@ public class StartScene : MonoBehaviour
 
                 GameMgr.Instance.releaseScriptCount++;
 
-                this.StartCoroutine(GameMgr.Instance.releaseScript(new Action<string>((msg) => setMsg(msg)),
-               new Action<double>((progress) => setBar(progress)),
-             new Action<int>((status1) => unzipScript(status1)), 1.0f));
+                this.StartCoroutine(GameMgr.Instance.releaseScript(setMsg, setBar, unzipScript, 1.0f));
             }
             else
             {
