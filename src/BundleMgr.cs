@@ -142,8 +142,6 @@ using System.Diagnostics;
         /// </summary>
         protected IEnumerator onLoadBundle(string name, Action handler)
         {
-            //加载时长检测
-            new System.Diagnostics.Stopwatch().Start();
             //预加载中
             if (m_prebundles.ContainsKey(name))
             {
