@@ -30,7 +30,7 @@ public class StartScene : MonoBehaviour
         //保持常亮
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         CEnc.SetKey(API.GetKey());
-        var tt = FileUtils.Instance.WritablePath;
+        _ = FileUtils.Instance.WritablePath;
         LogSender.Instance.Init();
         _l.time("appstart", "awake begin");
     }
